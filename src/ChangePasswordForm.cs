@@ -155,7 +155,7 @@ namespace SolraDor
 				string enteredOldPassword = txtOldPass.Text;
 				if (enteredOldPassword == null || enteredOldPassword.Length < 1)
 				{
-					MessageBox.Show(this, string.Format(Strings.PasswordTooShort, 1), Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+					MessageBox.Show(this, string.Format(Strings.PasswordTooShort, Program.PASSWORD_MIN_LENGTH, Program.PASSWORD_MAX_LENGTH), Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					return;
 				}
 				oldPassword = enteredOldPassword;
@@ -171,7 +171,7 @@ namespace SolraDor
 				{
 					if (enteredNewPasswd.Length < 1)
 					{
-						MessageBox.Show(this, string.Format(Strings.PasswordTooShort, 1), Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+						MessageBox.Show(this, string.Format(Strings.PasswordTooShort, Program.PASSWORD_MIN_LENGTH, Program.PASSWORD_MAX_LENGTH), Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 						return;
 					}
 					newPassword = enteredNewPasswd;
@@ -226,5 +226,14 @@ namespace SolraDor
 			textBox.ResetText();
 			textBox.Focus();
 		}
+	}
+
+	public enum ChangePasswordMode
+	{
+		OldPassword,
+		OptionalOldPassword,
+		NewPassword,
+		OldAndNewPassword,
+		OptionalOldAndNewPassword
 	}
 }

@@ -56,4 +56,11 @@ namespace SolraDor
             }
         }
     }
+
+    enum BoolOp
+    {
+        Equal,
+        NotEqual,
+        NotEqualOrUndefined
+    }
 }

@@ -736,4 +736,19 @@ namespace SolraDor
             }
         }
     }
+
+    /// <summary>
+    /// The "type" attribute of a property in properties.xml, parsed by name; "enum_..." types
+    /// are Enum.
+    /// </summary>
+    enum VarType
+    {
+        BooleanCombo,
+        BooleanCheck,
+        String,
+        ByteWithNA,
+        Enum,
+        Password,
+        BootDevice
+    }
 }

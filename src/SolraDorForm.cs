@@ -333,13 +333,13 @@ namespace SolraDor
             bool fullsuccess = WMIProvider.SaveConfig( config, properties, conditionalVisibilityProps, connected );
             if (fullsuccess)
             {
-                MessageBox.Show( this, Strings.BiosConfigApplied, Strings.AppTitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk );
+                MessageBox.Show( this, string.Format( Strings.BiosConfigApplied, Environment.MachineName ), Strings.AppTitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk );
                 // After a fully successful write, the settings are re-read so the form shows what
                 // the BIOS actually holds. On partial failure, the edited values are kept.
                 LoadFromBIOS();
             }
             else
-                MessageBox.Show( this, Strings.BiosConfigAppliedWarning, Strings.AppTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning );
+                MessageBox.Show( this, string.Format( Strings.BiosConfigAppliedWarning, Environment.MachineName ), Strings.AppTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning );
         }
 
         private void SelectCategory( string name )
