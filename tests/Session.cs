@@ -182,8 +182,11 @@ sealed class Session : IDisposable
         return shown;
     }
 
-    public string BiosValue(string key) =>
-        File.ReadAllLines(Bios).Select(l => l.Split(new[] { '=' }, 2)).First(kv => kv[0] == key)[1];
+    public string BiosValue(string key) => Value(Bios, key);
+
+    /// <summary>A key's value in a BIOS state file.</summary>
+    public static string Value(string file, string key) =>
+        File.ReadAllLines(file).Select(l => l.Split(new[] { '=' }, 2)).First(kv => kv[0] == key)[1];
 
     public void Dispose()
     {
