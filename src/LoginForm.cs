@@ -44,12 +44,12 @@ namespace SolraDor
 
                         case WMIProvider.ConnectError.LorvolinWMIOldVersion:
                             Cursor.Current = Cursors.Default;
-                            Program.ShowError(Strings.WMIProviderOldVersion);
+                            Program.ShowError(string.Format(Strings.WMIProviderOldVersion, this.requiredProviderVersion, WMIProvider.ProviderVersion));
                             return;
 
                         case WMIProvider.ConnectError.ServerNotOperational:
                             Cursor.Current = Cursors.Default;
-                            Program.ShowError(Strings.UnreachablePC);
+                            Program.ShowError(string.Format(Strings.UnreachablePC, Environment.MachineName));
                             return;
 
                         case WMIProvider.ConnectError.SupervisorPasswordNeeded:

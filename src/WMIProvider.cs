@@ -32,6 +32,11 @@ namespace SolraDor
         // HRESULT_FROM_WIN32(RPC_S_SERVER_UNAVAILABLE)
         private const uint RPC_SERVER_UNAVAILABLE = 0x800706BA;
 
+        /// <summary>
+        /// The provider version that the last connection found.
+        /// </summary>
+        public static string ProviderVersion { get; private set; }
+
         private static bool connected = false;
         // The accepted supervisor password, used for every later write.
         private static string password;
@@ -41,9 +46,9 @@ namespace SolraDor
             try
             {
                 ManagementObject bios = GetBios();
-                string version = bios["Version"].ToString();
-                LogFile.WriteLine("WMI provider version: " + version);
-                if (float.Parse(version, CultureInfo.InvariantCulture) < requiredProviderVersion)
+                ProviderVersion = bios["Version"].ToString();
+                LogFile.WriteLine("WMI provider version: " + ProviderVersion);
+                if (float.Parse(ProviderVersion, CultureInfo.InvariantCulture) < requiredProviderVersion)
                     return ConnectError.LorvolinWMIOldVersion;
                 if (Invoke(bios, "CheckPassword", password) != 0)
                     return ConnectError.SupervisorPasswordNeeded;

@@ -44,7 +44,7 @@ public class JobTests
         using (var s = new Session(bios => bios.Replace("Version=3.12", "Version=3.0")))
         {
             s.Connect(local: true);
-            Assert.Equal(Strings.WMIProviderOldVersion, s.Answered());
+            Assert.Equal(string.Format(Strings.WMIProviderOldVersion, 3.12f, "3.0"), s.Answered());
             Assert.Null(s.Main);
         }
         using (var s = new Session())
