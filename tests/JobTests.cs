@@ -271,16 +271,23 @@ public class JobTests
         });
     }
 
+    /// <summary>Config only, Slate10 MK2 chosen, Wireless LAN set to Disable.</summary>
+    static SolraDorForm OfflineSlate10Mk2WithWirelessOff(Session s)
+    {
+        SolraDorForm main = s.Open(local: false);
+        s.Do(() => Find<ComboBox>(main, "cmbFilterModel").SelectedIndex = 1);
+        s.Do(() => Find<ComboBox>(main, "cmbFilterMark").SelectedIndex = 2);
+        s.Do(() => ((ComboBox)s.Category("Devices")["Wireless"]).SelectedIndex = 1);
+        return main;
+    }
+
     [Fact]
     public void Job08_Files_NewOpenSaveAndSaveAs()
     {
         string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".ini");
         using (var s = new Session())
         {
-            SolraDorForm main = s.Open(local: false);
-            s.Do(() => Find<ComboBox>(main, "cmbFilterModel").SelectedIndex = 1);
-            s.Do(() => Find<ComboBox>(main, "cmbFilterMark").SelectedIndex = 2);
-            s.Do(() => ((ComboBox)s.Category("Devices")["Wireless"]).SelectedIndex = 1);
+            SolraDorForm main = OfflineSlate10Mk2WithWirelessOff(s);
             SetPassword(s, "UserPassword", "user");
             FileOk(s, "dlgSaveFile", file);
             Assert.Equal("SolraDor GUI - " + Path.GetFileName(file), main.Text);
@@ -351,10 +358,7 @@ public class JobTests
         string script = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".vbs");
         using (var s = new Session())
         {
-            SolraDorForm main = s.Open(local: false);
-            s.Do(() => Find<ComboBox>(main, "cmbFilterModel").SelectedIndex = 1);
-            s.Do(() => Find<ComboBox>(main, "cmbFilterMark").SelectedIndex = 2);
-            s.Do(() => ((ComboBox)s.Category("Devices")["Wireless"]).SelectedIndex = 1);
+            SolraDorForm main = OfflineSlate10Mk2WithWirelessOff(s);
             s.Do(() => s.Category("System")["AssetTag"].Text = "Say \"hi\"");
             SetPassword(s, "UserPassword", "user");
             FileOk(s, "dlgSaveScript", script);

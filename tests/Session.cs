@@ -12,7 +12,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One run of the program as its start command runs it: Program.Main on a thread of its own,
+/// One run of the program as its start command runs it: Program.Main on the program's thread,
 /// with the WMI stand-in's state in a copy of stubs/bios.ini (or none). The test's thread is the
 /// user: it waits for windows, acts on them on the program's thread, and answers its dialogs.
 /// </summary>
@@ -22,15 +22,16 @@ sealed class Session : IDisposable
     public static readonly string LogPath = Path.Combine(
         Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "WMIProviderGUI", "solrador.log");
 
-    // Every run shares one thread, as Windows Forms under Mono sends WM_QUIT to the thread that
-    // first used it.
+    // Every run shares one program thread, as Windows Forms under Mono sends WM_QUIT to the
+    // thread that first used it.
     static readonly BlockingCollection<Action> runs = new BlockingCollection<Action>();
     static Control ui;
     readonly ManualResetEvent ended = new ManualResetEvent(false);
     public readonly string Bios;
     public LoginForm Login { get; private set; }
 
-    /// <param name="bios">edits the copy of the sample BIOS: null leaves it, "" gives no file</param>
+    /// <param name="bios">edits the copy of the sample BIOS</param>
+    /// <param name="noBios">no state file at all: the provider is not installed</param>
     public Session(Func<string, string> bios = null, bool noBios = false)
     {
         Bios = Path.Combine(Path.GetTempPath(), "bios-" + Guid.NewGuid().ToString("N") + ".ini");
@@ -161,7 +162,7 @@ sealed class Session : IDisposable
         Post(() => Find<Button>(prompt, "btnOK").PerformClick());
     }
 
-    /// <summary>Selects a category in the tree; gives the property controls by label.</summary>
+    /// <summary>Selects a category in the tree; gives the controls that it shows.</summary>
     public Dictionary<string, Control> Category(string name)
     {
         TreeView tree = Find<TreeView>(Main, "treeCategories");
@@ -196,10 +197,9 @@ sealed class Session : IDisposable
         ended.WaitOne(5000);
         File.Delete(Bios);
         // Closing the main window closes the log, which is open once a process; reopen it.
-        var writer = (StreamWriter)typeof(LogFile).GetField("writer", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        if (writer.BaseStream == null)
-            typeof(LogFile).GetField("writer", BindingFlags.NonPublic | BindingFlags.Static)
-                .SetValue(null, new StreamWriter(new FileStream(LogPath, FileMode.Append)));
+        FieldInfo writer = typeof(LogFile).GetField("writer", BindingFlags.NonPublic | BindingFlags.Static);
+        if (((StreamWriter)writer.GetValue(null)).BaseStream == null)
+            writer.SetValue(null, new StreamWriter(new FileStream(LogPath, FileMode.Append)));
     }
 
     static Control StartThread()
