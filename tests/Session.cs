@@ -192,6 +192,15 @@ sealed class Session : IDisposable
     public void Dispose()
     {
         Environment.SetEnvironmentVariable("WMI_STANDIN_FILE", null);
+        // A test that failed may leave dialogs open: cancel them before the program ends.
+        for (int i = 0; i < 10 && !ended.WaitOne(0); i++)
+        {
+            Form dialog = OpenForms().FirstOrDefault(f => f.Modal && f.Visible);
+            if (dialog == null)
+                break;
+            Do(() => dialog.DialogResult = DialogResult.Cancel);
+            Thread.Sleep(100);
+        }
         if (!ended.WaitOne(0))
             Post(Application.ExitThread);
         ended.WaitOne(5000);
