@@ -16,7 +16,7 @@ namespace SolraDor
 
             try
             {
-                activeDirectory = new DirectoryEntry("LDAP:// " + domain, userName, password);
+                activeDirectory = new DirectoryEntry("LDAP://" + domain, userName, password);
                 // Reading NativeObject forces the bind, so bad credentials or an unreachable
                 // server fail here rather than at the first search.
                 Object obj = activeDirectory.NativeObject;
@@ -62,12 +62,12 @@ namespace SolraDor
         {
             DirectorySearcher searcher = new DirectorySearcher();
             searcher.SearchRoot = activeDirectory;
-            // In LDAP mode the query is inserted raw as a filter term; otherwise it is escaped and
-            // matched as a substring of cn.
+            // Computers only, narrowed by the query: in LDAP mode it is inserted raw as a filter
+            // term; otherwise it is escaped and matched as a substring of cn.
             if (useLdap)
-                searcher.Filter = "(|(objectClass=computer)" + query + ")";
+                searcher.Filter = "(&(objectClass=computer)" + query + ")";
             else
-                searcher.Filter = "(|(objectClass=computer)(cn=*" + EscapeLdapValue(query) + "*))";
+                searcher.Filter = "(&(objectClass=computer)(cn=*" + EscapeLdapValue(query) + "*))";
             SearchResultCollection result = searcher.FindAll();
             // Assumes every result has a "name" value; a result without one throws.
             string[] entries = new string[result.Count];

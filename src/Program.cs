@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Management;
 using System.Xml;
 using SolraDor.Properties;
@@ -397,7 +398,7 @@ namespace SolraDor
             {
                 if (CheckElement(child, "Mark"))
                 {
-                    float num = float.Parse(child.Attributes["num"].Value);
+                    float num = float.Parse(child.Attributes["num"].Value, CultureInfo.InvariantCulture);
 
                     string[] prefixes = child.Attributes["prefixes"].Value.Split(SPLIT_CHAR);
                     for (int i = 0; i < prefixes.Length; i++)
@@ -512,18 +513,18 @@ namespace SolraDor
                         if(ranges[1].EndsWith("+"))
                         {
                             ranges[1] = ranges[1].Substring(0, ranges[1].Length - 1);
-                            supportedRange[0] = float.Parse(ranges[1]);
+                            supportedRange[0] = float.Parse(ranges[1], CultureInfo.InvariantCulture);
                             supportedRange[1] = -1;
                         }
                         else if(ranges[1].Contains("-"))
                         {
                             string[] mm = ranges[1].Split('-');
-                            supportedRange[0] = float.Parse(mm[0]);
-                            supportedRange[1] = float.Parse(mm[1]);
+                            supportedRange[0] = float.Parse(mm[0], CultureInfo.InvariantCulture);
+                            supportedRange[1] = float.Parse(mm[1], CultureInfo.InvariantCulture);
                         }
                         else
                         {
-                            supportedRange[0] = supportedRange[1] = float.Parse(ranges[1]);
+                            supportedRange[0] = supportedRange[1] = float.Parse(ranges[1], CultureInfo.InvariantCulture);
                         }
                     }
                     // A repeated model name in the list overwrites its earlier range.
@@ -617,8 +618,8 @@ namespace SolraDor
                     continue;
                 }
 
-                // The array is sized by all child nodes, comments and text included, so slots past
-                // the last Value element stay null.
+                // Sized by all child nodes, comments and text included; cut to the Value elements
+                // below.
                 EnumValue[] values = new EnumValue[node.ChildNodes.Count];
 
                 EnumType enumType = new EnumType();
@@ -648,6 +649,7 @@ namespace SolraDor
                     values[length++] = value;
                     child = child.NextSibling;
                 }
+                Array.Resize(ref values, length);
                 enumType.Values = values;
                 node = node.NextSibling;
             }
@@ -692,9 +694,7 @@ namespace SolraDor
             AppVersion = new Version(appVersion);
 
             string providerVersion = propertiesNode.Attributes["providerVersion"].Value;
-            // float.Parse uses the current culture, so "3.12" may fail or misparse under a
-            // comma-decimal culture.
-            ProviderVersion = float.Parse(providerVersion);
+            ProviderVersion = float.Parse(providerVersion, CultureInfo.InvariantCulture);
 
             // The order matters: enums must be loaded before properties, because LoadProperty
             // looks up its enum type in Enums.

@@ -340,21 +340,20 @@ namespace SolraDor {
                         } else {
                             // ok, we should have a value now...
                             int lookingFor = int.Parse(config[prop.RealName]);
-                            // Searches by EnumValue.Index across all of prop.EnumType.Values.
+                            // Searches by EnumValue.Index across the combo's own items, so values
+                            // that a config-only combo leaves out shift nothing.
                             int selectedIndex = -1;
-                            EnumValue[] enumValues = prop.EnumType.Values;
-                            for (int i = 0; i < enumValues.Length; ++i) {
-                                if (enumValues[i].Index == lookingFor) {
+                            for (int i = 0; i < box.Items.Count; ++i) {
+                                if (box.Items[i] is EnumValue && ((EnumValue)box.Items[i]).Index == lookingFor) {
                                     selectedIndex = i;
                                     break;
                                 }
                             }
                             if (selectedIndex == -1) {
                                 // something has gone terribly wrong...maybe this should throw an exception?  Throw the guy to the end of the list
-                                selectedIndex = enumValues.Length - 1;
+                                selectedIndex = box.Items.Count - 1;
                             }
-                            // Adds 1 to skip the "no change" entry when present.
-                            box.SelectedIndex = hasDefaultVal ? selectedIndex + 1 : selectedIndex;
+                            box.SelectedIndex = selectedIndex;
                         }
                         break;
                     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
@@ -187,7 +188,7 @@ namespace SolraDor
                 // number when a mark is chosen.
                 config["%ModelMark%"] = modelMark.Model.DisplayName;
                 if (modelMark.Mark != null)
-                    config["%ModelMark%"] += "." + modelMark.Mark.Num;
+                    config["%ModelMark%"] += "." + modelMark.Mark.Num.ToString(CultureInfo.InvariantCulture);
             }
             else
                 config.Remove( "%ModelMark%" );
@@ -241,7 +242,7 @@ namespace SolraDor
                 ModelMark fileMarkModel = Util.ReadModelMarkConfig( wmiconfig, properties );
                 // In connected mode the model and mark come from the machine, not from the file. A
                 // file for a different model or revision is only loaded after the user confirms.
-                if (modelMark.Model != fileMarkModel.Model || modelMark.Mark != fileMarkModel.Mark)
+                if (fileMarkModel != null && (modelMark.Model != fileMarkModel.Model || modelMark.Mark != fileMarkModel.Mark))
                 {
                     DialogResult yesno = MessageBox.Show( this, String.Format( Strings.IncompatibleSettingsFile, modelMark, fileMarkModel ),
                                                           Strings.AppTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Warning );
@@ -564,7 +565,11 @@ namespace SolraDor
                     return;
                 }
                 if (yesnocancel == DialogResult.Yes)
+                {
                     saveToolStripMenuItem_Click( sender, e );
+                    // A cancelled Save As leaves the changes unsaved, so the window stays open.
+                    e.Cancel = modificationMade;
+                }
             }
         }
 

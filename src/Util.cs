@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using BalloonCS;
 using System.Drawing;
+using System.Globalization;
 
 namespace SolraDor
 {
@@ -117,7 +118,7 @@ namespace SolraDor
                 if (dotPos != -1)
                 {
                     modelName = modelMarkName.Substring(0, dotPos);
-                    markNum = float.Parse(modelMarkName.Substring(dotPos + 1));
+                    markNum = float.Parse(modelMarkName.Substring(dotPos + 1), CultureInfo.InvariantCulture);
                 }
                 else
                 {

@@ -80,6 +80,9 @@ namespace SolraDor
                         continue; //skip commented lines
                     }
                     int separatorKeyValue = line.IndexOf("=");
+                    if (separatorKeyValue == -1) {
+                        continue; //skip blank lines and lines without a value
+                    }
                     string key = line.Substring(0, separatorKeyValue);
                     string value = line.Substring(separatorKeyValue + 1);
                     if (key.StartsWith("pass")) {

@@ -100,9 +100,11 @@ public class JobTests
             var devices = s.Category("Devices");
             Assert.IsType<CheckBox>(devices["Bluetooth"]);
             Assert.Contains("BarcodeReader", devices.Keys);
+            s.Do(() => s.Config["ChargeLimit"] = "3");
             var power = s.Category("Power");
             Assert.False(power["WakeOnLanOnBattery"].Enabled);
             Assert.Equal(4, ((ComboBox)power["ChargeLimit"]).Items.Count);
+            Assert.Equal("3", s.Config["ChargeLimit"]);
             Assert.True(((TextBox)s.Category("System")["BIOSVersion"]).ReadOnly);
             Assert.IsType<FlowLayoutPanel>(s.Category("Security")["UserPassword"]);
         }
@@ -311,7 +313,7 @@ public class JobTests
             Assert.Equal("Slate10", Find<ComboBox>(main, "cmbFilterModel").SelectedItem.ToString());
             Assert.Equal("MK2", Find<ComboBox>(main, "cmbFilterMark").SelectedItem.ToString());
         }
-        File.WriteAllText(file, "%ModelMark%=Slate12.1\nWireless=0\n");
+        File.WriteAllText(file, "%ModelMark%=Slate12.1\n\nWireless=0\n");
         using (var s = new Session())
         {
             s.Open(local: true);
@@ -321,6 +323,11 @@ public class JobTests
             s.Post(() => Call(s.Main, "OpenFile", file));
             s.Answered(DialogResult.Yes);
             Assert.Equal("0", s.Config["Wireless"]);
+            Assert.Equal("Slate10.2", s.Config["%ModelMark%"]);
+
+            File.WriteAllText(file, "Bluetooth=0\n");
+            FileOk(s, "dlgOpenFile", file);
+            Assert.Equal("0", s.Config["Bluetooth"]);
             Assert.Equal("Slate10.2", s.Config["%ModelMark%"]);
         }
         File.Delete(file);
@@ -412,6 +419,13 @@ public class JobTests
             s.Do(() => ((ComboBox)s.Category("Devices")["Wireless"]).SelectedIndex = 1);
             s.Post(main.Close);
             Assert.Equal(string.Format(Strings.SaveChangesOnClose, Strings.Untitled), s.Answered(DialogResult.Cancel));
+            Assert.True(main.Visible);
+            s.Post(main.Close);
+            s.Answered(DialogResult.Yes);
+            Form saveAs = s.Dialog("DialogForm");
+            s.Do(() => saveAs.DialogResult = DialogResult.Cancel);
+            Wait(() => saveAs.Visible ? null : saveAs);
+            s.Do(() => { });
             Assert.True(main.Visible);
             s.Post(main.Close);
             s.Answered(DialogResult.No);

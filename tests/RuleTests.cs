@@ -70,6 +70,27 @@ public class RuleTests
     }
 
     [Fact]
+    public void PropertiesFile_SkipsCommentsInEnumsAndReadsNumbersWhateverTheCulture()
+    {
+        var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            var file = new PropertiesFile();
+            file.Load(new StringReader("<Properties appVersion='1.5.0.0' providerVersion='3.12'><Enums><Enum name='E'>"
+                + "<Value index='0' name='Off' /><!-- note --><Value index='1' name='On' /></Enum></Enums><BootDevices />"
+                + "<Models><Model displayName='Slate' prefix='SL'><Mark num='1.5' prefixes='A' /></Model></Models><Categories /></Properties>"));
+            Assert.Equal(3.12f, file.ProviderVersion);
+            Assert.Equal(new[] { "Off", "On" }, file.Enums["E"].Values.Select(v => v?.DisplayName));
+            Assert.Equal(1.5f, Util.ReadModelMarkConfig(Config(false, "%ModelMark%=Slate.1.5"), file).Mark.Num);
+        }
+        finally
+        {
+            System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
     public void SettingsFiles_KeepSettingsAndPasswordsApartAndSkipComments()
     {
         WMIConfig config = Config(false, "Wireless=0", "AssetTag=a=b");
