@@ -52,7 +52,8 @@ namespace SolraDor
                        continue;
                    DirectorySearcher s = new DirectorySearcher(child, "(CN=*)", new string[]{"CN"});
                    SearchResult r = s.FindOne();
-                   Console.WriteLine(r.GetDirectoryEntry().Name);
+                   if (r != null)
+                       Console.WriteLine(r.GetDirectoryEntry().Name);
                 }
             }
             return null;
@@ -60,7 +61,7 @@ namespace SolraDor
 
         public static string[] GetComputers(string query, bool useLdap)
         {
-            DirectorySearcher searcher = new DirectorySearcher();
+            using DirectorySearcher searcher = new DirectorySearcher();
             searcher.SearchRoot = activeDirectory;
             // Computers only, narrowed by the query: in LDAP mode it is inserted raw as a filter
             // term; otherwise it is escaped and matched as a substring of cn.
@@ -68,7 +69,7 @@ namespace SolraDor
                 searcher.Filter = "(&(objectClass=computer)" + query + ")";
             else
                 searcher.Filter = "(&(objectClass=computer)(cn=*" + EscapeLdapValue(query) + "*))";
-            SearchResultCollection result = searcher.FindAll();
+            using SearchResultCollection result = searcher.FindAll();
             // Assumes every result has a "name" value; a result without one throws.
             string[] entries = new string[result.Count];
             int length = 0;

@@ -12,7 +12,7 @@ namespace SolraDor
             int opStrLength = 2;
             int opIndex = conditionStr.IndexOf("!=");
             if (opIndex != -1) {
-                if (conditionStr[opIndex + 2] == '=') {
+                if (opIndex + 2 < conditionStr.Length && conditionStr[opIndex + 2] == '=') {
                     opStrLength = 3;
                     condition.propOp = BoolOp.NotEqualOrUndefined;
                 }

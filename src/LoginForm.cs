@@ -26,7 +26,7 @@ namespace SolraDor
             if (this.radLocal.Checked)
             {
                 string pwd = "";
-                SupervisorPasswordForm pwdForm = new SupervisorPasswordForm();
+                using SupervisorPasswordForm pwdForm = new SupervisorPasswordForm();
                 bool connected = false;
                 while (!connected)
                 {

@@ -87,7 +87,7 @@ namespace SolraDor {
                         mode = ChangePasswordMode.OptionalOldPassword;
                     }
                     // change hard drive password, supervisor password
-                    ChangePasswordForm form = new ChangePasswordForm(mode);
+                    using ChangePasswordForm form = new ChangePasswordForm(mode);
                     
                     DialogResult dialogResult = form.ShowDialog(ctrl);
                     if (dialogResult == DialogResult.OK) {
@@ -120,7 +120,7 @@ namespace SolraDor {
                 if (!mode.HasValue) {
                     throw new InvalidOperationException("Unexpected condition");
                 }
-                ChangePasswordForm form = new ChangePasswordForm(mode.Value);
+                using ChangePasswordForm form = new ChangePasswordForm(mode.Value);
                 DialogResult dialogResult = form.ShowDialog(ctrl);
                 if (dialogResult == DialogResult.OK) {
                     // With no old password entered, any earlier "%OldUserPassword%" is removed so
@@ -321,11 +321,11 @@ namespace SolraDor {
                                 box.Enabled = false;
                             } else {
                                 box.Text = config[prop.RealName];
-                                box.Enabled = true;
+                                box.Enabled = prop.IsEnabled(config);
                             }
                         } else {
                             box.Text = "";
-                            box.Enabled = true;
+                            box.Enabled = prop.IsEnabled(config);
                         }
                         break;
                     }

@@ -26,6 +26,7 @@ namespace SolraDor
         }
         public void ClearAll() { 
             Clear();
+            passwords.Clear();
         }
 
         public void SetPassword(string propertyName, string newPassword)
