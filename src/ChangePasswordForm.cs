@@ -153,7 +153,7 @@ namespace SolraDor
 			if (changePasswordMode == ChangePasswordMode.OldAndNewPassword || changePasswordMode == ChangePasswordMode.OldPassword)
 			{
 				string enteredOldPassword = txtOldPass.Text;
-				if (enteredOldPassword == null || enteredOldPassword.Length < 1)
+				if (enteredOldPassword == null || enteredOldPassword.Length < Program.PASSWORD_MIN_LENGTH)
 				{
 					MessageBox.Show(this, string.Format(Strings.PasswordTooShort, Program.PASSWORD_MIN_LENGTH, Program.PASSWORD_MAX_LENGTH), Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					return;
@@ -169,7 +169,7 @@ namespace SolraDor
 				string enteredNewPasswd = txtPass.Text;
 				if (enteredNewPasswd.Equals(txtConfirm.Text))
 				{
-					if (enteredNewPasswd.Length < 1)
+					if (enteredNewPasswd.Length < Program.PASSWORD_MIN_LENGTH)
 					{
 						MessageBox.Show(this, string.Format(Strings.PasswordTooShort, Program.PASSWORD_MIN_LENGTH, Program.PASSWORD_MAX_LENGTH), Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 						return;

@@ -60,8 +60,8 @@ namespace SolraDor
             }
 
             // Clip the text if it's too long
-            if (newText.Length > 32)
-                newText = newText.Substring(0, 32);
+            if (newText.Length > Program.PASSWORD_MAX_LENGTH)
+                newText = newText.Substring(0, Program.PASSWORD_MAX_LENGTH);
 
             textBox.Text = newText;
 
@@ -97,7 +97,7 @@ namespace SolraDor
             }
             // A key is swallowed only when the box already holds 32 characters and the key is not
             // backspace. Backspace always passes so a full box can be shortened.
-            return (keyChar != '\b' && textBox.Text.Length >= 32);
+            return (keyChar != '\b' && textBox.Text.Length >= Program.PASSWORD_MAX_LENGTH);
         }
 
         /// <summary>
