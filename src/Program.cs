@@ -722,7 +722,6 @@ namespace SolraDor
         static PCInfo()
         {
             var mngClass = new ManagementClass("Win32_ComputerSystem");
-            var coll = mngClass.GetInstances();
             foreach (ManagementObject o in mngClass.GetInstances()) 
             {
                 if(o["Domain"] != null)

@@ -50,11 +50,11 @@ namespace SolraDor {
             // Otherwise: caption Set, clear button hidden.
             if (!connected || passwordIsClear) {
                 // we aren't connected so we know there isn't a password
-                ((Button)panel.Controls[0]).Text = Strings.ButtonPwChange;
+                panel.Controls[0].Text = Strings.ButtonPwChange;
                 panel.Controls[1].Visible = true;
             } else {
                 // we're connected, but we don't know if a password has been set or not
-                ((Button)panel.Controls[0]).Text = Strings.ButtonPwSet;
+                panel.Controls[0].Text = Strings.ButtonPwSet;
                 panel.Controls[1].Visible = false;
             }
         }
@@ -230,12 +230,8 @@ namespace SolraDor {
                         // removes the key.
                         if (box.SelectedItem is EnumValue) {
                             selectedItem = (EnumValue)box.SelectedItem;
-                            int selectedIndex =
-                                // we know this will exist
-                                selectedItem.Index;
-                                
                             config[prop.RealName] =
-                                selectedIndex.ToString();
+                                selectedItem.Index.ToString();
                         } else {
                             config.Remove(prop.RealName);
                         }                        
