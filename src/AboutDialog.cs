@@ -40,11 +40,11 @@ namespace SolraDor
                 object[] attributes = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyConfigurationAttribute), false);
                 if (attributes.Length > 0)
                 {
-                    AssemblyConfigurationAttribute titleAttribute = (AssemblyConfigurationAttribute)attributes[0];
+                    AssemblyConfigurationAttribute configurationAttribute = (AssemblyConfigurationAttribute)attributes[0];
                     // An empty string counts as missing and falls through to the file name.
-                    if (titleAttribute.Configuration != "")
+                    if (configurationAttribute.Configuration != "")
                     {
-                        return titleAttribute.Configuration;
+                        return configurationAttribute.Configuration;
                     }
                 }
                 // CodeBase is a URI string. Only its last segment is kept, without the extension:

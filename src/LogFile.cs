@@ -24,15 +24,15 @@ namespace SolraDor
 
             writer = new StreamWriter(new FileStream(logFile, FileMode.Append));
             WriteLine("Time: " + DateTime.Now);
-            Assembly ass = Assembly.GetExecutingAssembly();
-            AssemblyName name = ass.GetName();
+            Assembly assembly = Assembly.GetExecutingAssembly();
+            AssemblyName name = assembly.GetName();
             WriteLine(name.FullName);
             
             WindowsIdentity id = System.Security.Principal.WindowsIdentity.GetCurrent();
-            WindowsPrincipal pr = new WindowsPrincipal(id);
-            bool res = pr.IsInRole(WindowsBuiltInRole.Administrator);
+            WindowsPrincipal principal = new WindowsPrincipal(id);
+            bool isAdministrator = principal.IsInRole(WindowsBuiltInRole.Administrator);
 
-            WriteLine("User: " + id.Name + (res ? " (Administrator)" : ""));
+            WriteLine("User: " + id.Name + (isAdministrator ? " (Administrator)" : ""));
             // This reads PCInfo, which runs a WMI query during log setup.
             WriteLine("Domain: " + PCInfo.Domain);
             WriteLine("Model#: " + PCInfo.Model);

@@ -280,11 +280,11 @@ namespace SolraDor {
                             }
                         } else {
                             // ok, we should have a value now...
-                            int width = int.Parse(config[prop.RealName]);
+                            int selectedIndex = int.Parse(config[prop.RealName]);
                             // A stored "1" with "no change" present selects index 2 (Enable). An
                             // index past the items throws ArgumentOutOfRangeException, and a
                             // non-number throws FormatException.
-                            box.SelectedIndex = hasDefaultVal ? width + 1 : width;
+                            box.SelectedIndex = hasDefaultVal ? selectedIndex + 1 : selectedIndex;
                         }
                         break;
                     }
@@ -457,16 +457,16 @@ namespace SolraDor {
                     textBox.Tag = prop;
                     return textBox;
                 case VarType.String:
-                    TextBox textBox2 = new TextBox();
-                    textBox2.Width = 300;
-                    textBox2.Anchor = AnchorStyles.Left;
-                    textBox2.ReadOnly = prop.ReadOnly;
-                    textBox2.Text = "";
-                    SetTooltip(textBox2, prop);
-                    outPanel.Controls.Add(textBox2, col + 1, row);
-                    textBox2.TextChanged += eventHandler;
-                    textBox2.Tag = prop;
-                    return textBox2;
+                    TextBox stringBox = new TextBox();
+                    stringBox.Width = 300;
+                    stringBox.Anchor = AnchorStyles.Left;
+                    stringBox.ReadOnly = prop.ReadOnly;
+                    stringBox.Text = "";
+                    SetTooltip(stringBox, prop);
+                    outPanel.Controls.Add(stringBox, col + 1, row);
+                    stringBox.TextChanged += eventHandler;
+                    stringBox.Tag = prop;
+                    return stringBox;
                 case VarType.BootDevice:                    
                     CreateBootDeviceCombo(box, prop);
                     SetTooltip(box, prop);

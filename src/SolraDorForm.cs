@@ -239,12 +239,12 @@ namespace SolraDor
                 WMIConfig wmiconfig = new WMIConfig( true );
                 wmiconfig.Load( filePath );
 
-                ModelMark fileMarkModel = Util.ReadModelMarkConfig( wmiconfig, properties );
+                ModelMark fileModelMark = Util.ReadModelMarkConfig( wmiconfig, properties );
                 // In connected mode the model and mark come from the machine, not from the file. A
                 // file for a different model or revision is only loaded after the user confirms.
-                if (fileMarkModel != null && (modelMark.Model != fileMarkModel.Model || modelMark.Mark != fileMarkModel.Mark))
+                if (fileModelMark != null && (modelMark.Model != fileModelMark.Model || modelMark.Mark != fileModelMark.Mark))
                 {
-                    DialogResult yesno = MessageBox.Show( this, String.Format( Strings.IncompatibleSettingsFile, modelMark, fileMarkModel ),
+                    DialogResult yesno = MessageBox.Show( this, String.Format( Strings.IncompatibleSettingsFile, modelMark, fileModelMark ),
                                                           Strings.AppTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Warning );
                     if (yesno == DialogResult.No)
                         return;
