@@ -108,32 +108,30 @@ namespace SolraDor
 			InitializeComponent();
 			this.changePasswordMode = changePasswordMode;
 			SuspendLayout();
-			int shinkHeight = 0;
+			int shrinkHeight = 0;
 			switch (changePasswordMode)
 			{
 			case ChangePasswordMode.OldPassword:
 			case ChangePasswordMode.OptionalOldPassword:
-				shinkHeight = lblPass.Height + txtPass.Height + lblConfirm.Height + txtConfirm.Height;
+				shrinkHeight = lblPass.Height + txtPass.Height + lblConfirm.Height + txtConfirm.Height;
 				Controls.Remove(lblPass);
 				Controls.Remove(txtPass);
 				Controls.Remove(lblConfirm);
 				Controls.Remove(txtConfirm);
-				btnCancel.SetBounds(btnCancel.Location.X, btnCancel.Location.Y - shinkHeight, btnCancel.Width, btnCancel.Height);
-				btnOk.SetBounds(btnOk.Location.X, btnOk.Location.Y - shinkHeight, btnOk.Width, btnOk.Height);
+				btnCancel.SetBounds(btnCancel.Location.X, btnCancel.Location.Y - shrinkHeight, btnCancel.Width, btnCancel.Height);
+				btnOk.SetBounds(btnOk.Location.X, btnOk.Location.Y - shrinkHeight, btnOk.Width, btnOk.Height);
 				break;
 			case ChangePasswordMode.NewPassword:
-				shinkHeight = lblOldPass.Size.Height + txtOldPass.Size.Height;
+				shrinkHeight = lblOldPass.Size.Height + txtOldPass.Size.Height;
 				Controls.Remove(lblOldPass);
 				Controls.Remove(txtOldPass);
+				foreach (Control control in Controls)
 				{
-					foreach (Control control in Controls)
-					{
-						control.SetBounds(control.Location.X, control.Location.Y - shinkHeight, control.Width, control.Height);
-					}
-					break;
+					control.SetBounds(control.Location.X, control.Location.Y - shrinkHeight, control.Width, control.Height);
 				}
+				break;
 			}
-			Height -= shinkHeight;
+			Height -= shrinkHeight;
 			ResumeLayout(false);
 			PerformLayout();
 		}
